@@ -189,7 +189,7 @@ public class GameManager
 	
 	public int GetLocalPlayerIndex()
 	{
-		if (_players[Main.Instance().IdPlayer] == true)
+		if (_players.ContainsKey(Main.Instance().IdPlayer) && _players[Main.Instance().IdPlayer] == true)
 			return _players[Main.Instance().IdPlayer].playerIndex;
 		return 0;
 	}

@@ -18,6 +18,8 @@ public class HUD : MonoBehaviour {
 	public void StartGame(float levelDuration)
 	{
 		Debug.Log(levelDuration);
+		_timeGauge.gameObject.active = true;
+		_timeGauge.InitValue(levelDuration, 0f, 0f);
 		_winLevel.renderer.enabled = false;
 		_nextLevel.renderer.enabled = false;
 	}
@@ -25,7 +27,7 @@ public class HUD : MonoBehaviour {
 
 	public void UpdateHUD (float time)
 	{
-		
+		_timeGauge.SetValue(time);
 	}
 
 	public void EndGame()

@@ -37,3 +37,20 @@ public class Command
 	public virtual void Execute(bool server)
 	{ }
 }
+
+public enum ConnectionState
+{
+	None,
+	Connecting,
+	Connected,
+	Failed,
+	Server
+}
+
+/* One argument of a network message: the simple name of its type and its serialized text */
+[Serializable]
+public class NwArg
+{
+	public string Type;
+	public string Data;
+}
