@@ -134,4 +134,22 @@ public class GameTests
 			Const.PlayerSpecificGoal = true;
 		}
 	}
+
+	[Fact]
+	public void ExampleQuitsAtTheEndOfItsInput()
+	{
+		Play.Reset();
+		StringWriter output = new StringWriter();
+		using (System.Diagnostics.Process process = Play.Start(Play.Folder(), output, "Game"))
+		{
+			for (int i = 0; i < 500 && !output.ToString().Contains("SetPlayer: 0"); i++)
+				System.Threading.Thread.Sleep(20);
+			process.StandardInput.WriteLine("Return");
+			process.StandardInput.WriteLine("");
+			process.StandardInput.Close();
+			Assert.True(process.WaitForExit(20000));
+			process.WaitForExit();
+			Assert.Contains("Spawn player: ", output.ToString());
+		}
+	}
 }

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class NetworkTests
+{
+	// A server instance as a child process, and this process's scene joined to it as a client.
+	static Process Join(StringWriter server)
+	{
+		Play.Reset();
+		Process process = Play.Start(Play.Folder(), server, "Game");
+		process.StandardInput.AutoFlush = true;
+		for (int i = 0; i < 500 && !server.ToString().Contains("ConnectionState: Server"); i++)
+			Thread.Sleep(20);
+		Play.Scene("Game");
+		Assert.True(Play.Until(() => Play.Output.Contains("SetPlayer: 1")));
+		return process;
+	}
+
+	[Fact]
+	public void SecondInstanceJoinsTheServersLobby()
+	{
+		StringWriter server = new StringWriter();
+		using (Process process = Join(server))
+		{
+			try
+			{
+				Assert.Contains("ConnectionState: Connected", Play.Output);
+				Assert.Contains("SetPlayer: 0", Play.Output);
+				Assert.True(Play.Until(() => server.ToString().Contains("SetPlayer: 1"), 100));
+				Assert.Contains("NEW PLAYER CONNECT", server.ToString());
+
+				// Only the server launches.
+				Play.Launch();
+				Assert.Contains("Error: Can only execute command on server", Play.Output);
+				Assert.DoesNotContain("Play StartGame", server.ToString());
+			}
+			finally
+			{
+				process.Kill(true);
+			}
+		}
+	}
+
+	[Fact]
+	public void ClientInputMovesItsPlayerOnTheServer()
+	{
+		StringWriter server = new StringWriter();
+		using (Process process = Join(server))
+		{
+			try
+			{
+				process.StandardInput.WriteLine("Return");
+				process.StandardInput.WriteLine("");
+				Assert.True(Play.Until(() => Main.Instance().GameMgr.Players.ContainsKey(Main.Instance().IdPlayer) && Play.Find<PlayerGoal>(g => true) != null));
+				Assert.Equal(2, Main.Instance().GameMgr.Players.Count);
+				Player player = Main.Instance().GameMgr.Players[Main.Instance().IdPlayer];
+				Assert.Equal(1, player.playerIndex);
+
+				Engine.Input("RightArrow");
+				Assert.True(Play.Until(() => player.transform.position.x > 6, 200));
+				Assert.Equal(0f, player.rigidbody.velocity.x);
+				Assert.True(Main.Instance().GameMgr.GlobalTime > 1);
+			}
+			finally
+			{
+				process.Kill(true);
+			}
+		}
+	}
+
+	[Fact]
+	public void UnknownMessageIsLoggedNotThrown()
+	{
+		Play.Reset();
+		NetworkManager manager = new GameObject().AddComponent<NetworkManager>();
+		manager.HandleMessage(new NetworkMessage { MethodName = "NoSuchMethod", Data = Serialization.ToString(new List<NwArg>()) });
+		Assert.Contains("Error: HandleMessage: method \"NoSuchMethod\" not found on target of type NetworkManager", Play.Output);
+	}
+}
