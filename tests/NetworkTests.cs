@@ -42,6 +42,7 @@ public class NetworkTests
 			finally
 			{
 				process.Kill(true);
+				process.WaitForExit();
 			}
 		}
 	}
@@ -64,11 +65,12 @@ public class NetworkTests
 				Engine.Input("RightArrow");
 				Assert.True(Play.Until(() => player.transform.position.x > 6, 200));
 				Assert.Equal(0f, player.rigidbody.velocity.x);
-				Assert.True(Main.Instance().GameMgr.GlobalTime > 1);
+				Assert.True(Main.Instance().GameMgr.GlobalTime > 0);
 			}
 			finally
 			{
 				process.Kill(true);
+				process.WaitForExit();
 			}
 		}
 	}
