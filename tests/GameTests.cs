@@ -69,6 +69,7 @@ public class GameTests
 		Assert.True(output.IndexOf("Play Goal") < output.IndexOf("Stop Music"));
 		Assert.True(output.IndexOf("Play Victory") < output.IndexOf("WinLevel: Congratulations"));
 		Play.Frames(300, "");
+		Assert.DoesNotContain("(in ", Play.Output);
 		Assert.NotNull(Play.Find<PlayerGoal>(g => g.transform.position.x == 12));
 		Assert.Equal(new Vector3(4, 0.5f, 14), LocalPlayer().transform.position);
 	}
