@@ -37,13 +37,7 @@ namespace UnityEngine
 			{
 				if (pair.Key is Component)
 				{
-					for (Type t = pair.Key.GetType(); t != typeof(Object); t = t.BaseType)
-					{
-						foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						{
-							CopyField(field, pair.Key, pair.Value, copies);
-						}
-					}
+					CopyFields(pair.Key, pair.Value, copies);
 				}
 			}
 			return copy;
@@ -64,6 +58,18 @@ namespace UnityEngine
 				CopyObject(child.gameObject, copies);
 			}
 			return copy;
+		}
+
+		// The fields of the object's own classes, down to the engine's Object whose state stays apart.
+		static void CopyFields(object from, object to, Dictionary<Object, Object> copies)
+		{
+			for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					CopyField(field, from, to, copies);
+				}
+			}
 		}
 
 		static void CopyField(FieldInfo field, object from, object to, Dictionary<Object, Object> copies)
@@ -114,13 +120,7 @@ namespace UnityEngine
 				return listCopy;
 			}
 			object objectCopy = Activator.CreateInstance(value.GetType(), true);
-			for (Type t = value.GetType(); t != null; t = t.BaseType)
-			{
-				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					CopyField(field, value, objectCopy, copies);
-				}
-			}
+			CopyFields(value, objectCopy, copies);
 			return objectCopy;
 		}
 
@@ -157,7 +157,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool template;
 		Transform _transform;
 
 		public string tag = "Untagged";
