@@ -141,10 +141,8 @@ public class GameTests
 	{
 		Play.Reset();
 		StringWriter output = new StringWriter();
-		using (System.Diagnostics.Process process = Play.Start(Play.Folder(), output, "Game"))
+		using (System.Diagnostics.Process process = Play.Start(Play.Folder(), output, "Game", "SetPlayer: 0"))
 		{
-			for (int i = 0; i < 500 && !output.ToString().Contains("SetPlayer: 0"); i++)
-				System.Threading.Thread.Sleep(20);
 			process.StandardInput.WriteLine("Return");
 			process.StandardInput.WriteLine("");
 			process.StandardInput.Close();

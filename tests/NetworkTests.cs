@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,10 +11,7 @@ public class NetworkTests
 	static Process Join(StringWriter server)
 	{
 		Play.Reset();
-		Process process = Play.Start(Play.Folder(), server, "Game");
-		process.StandardInput.AutoFlush = true;
-		for (int i = 0; i < 500 && !server.ToString().Contains("ConnectionState: Server"); i++)
-			Thread.Sleep(20);
+		Process process = Play.Start(Play.Folder(), server, "Game", "ConnectionState: Server");
 		Play.Scene("Game");
 		Assert.True(Play.Until(() => Play.Output.Contains("SetPlayer: 1")));
 		return process;

@@ -82,8 +82,8 @@ static class Play
 		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), new Predicate<T>(match));
 	}
 
-	// The example as a child process in the given folder, its lines kept in output.
-	public static Process Start(string folder, StringWriter output, string scene)
+	// The example as a child process in the given folder, its lines kept in output, once it printed ready.
+	public static Process Start(string folder, StringWriter output, string scene, string ready)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\" " + scene);
 		info.WorkingDirectory = folder;
@@ -91,6 +91,9 @@ static class Play
 		Process process = Process.Start(info);
 		process.OutputDataReceived += (sender, e) => { lock (output) output.WriteLine(e.Data); };
 		process.BeginOutputReadLine();
+		process.StandardInput.AutoFlush = true;
+		for (int i = 0; i < 500 && !output.ToString().Contains(ready); i++)
+			Thread.Sleep(20);
 		return process;
 	}
 }
