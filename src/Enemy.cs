@@ -25,7 +25,7 @@ public class Enemy : LevelElement {
 		if (waypoints != null && waypoints.Count > 0)
 		{
 			transform.position = waypoints[0];
-			endWaypointIndex = 1;
+			endWaypointIndex = 1 % waypoints.Count;
 
 			startWaypointTime = Main.Instance().GameMgr.GlobalTime;
 			float distance = Vector3.Distance(waypoints[startWaypointIndex], waypoints[endWaypointIndex]);

@@ -80,7 +80,11 @@ public class GameManager
 				}
 
 				if (playerSpawner == null)
+				{
 					Debug.Log("FAIL");
+					i++;
+					continue;
+				}
 
 				NetworkManager.Instance.ClientAndServerCommand(
 				new SpawnPlayerCommand

@@ -46,8 +46,8 @@ public class Laser : LevelElement {
 		if(TimeMS == 0 || Application.loadedLevelName == "LevelEditor")
 			return;
 
-		float time = ( (Main.Instance().GameMgr.GlobalTime *1000  + PhaseMS) ) % (TimeMS *2);
-		if(time > TimeMS/2)
+		float time = ( (Main.Instance().GameMgr.GlobalTime *1000  + PhaseMS) ) % (TimeMS + TimeMSOff);
+		if(time > TimeMS)
 		{
 			collider.enabled = false;
 			renderer.enabled = false;

@@ -112,6 +112,7 @@ public class MenuLobby : MenuModel
 		{
 			UnityEngine.Object.Destroy(p);
 		}
+		_players.Clear();
 
 		HUD hud = UnityEngine.Object.FindObjectOfType(typeof(HUD)) as HUD;
 		if (hud)

@@ -178,11 +178,24 @@ public class NetworkManager : MonoBehaviour
 		{
 			mi = GetType().GetMethod(nwMessage.MethodName, BindingFlags.NonPublic | BindingFlags.Instance);
 		}
+		// Only the [RPC] methods take messages from peers
+		if (mi != null && !mi.IsDefined(typeof(RPC), true))
+		{
+			mi = null;
+		}
 		List<NwArg> argsList = (List<NwArg>) Serialization.FromString(typeof (List<NwArg>), nwMessage.Data);
+		ParameterInfo[] parameters = (mi != null) ? mi.GetParameters() : new ParameterInfo[0];
 		List<object> argsData = new List<object>();
 		foreach (NwArg nwArg in argsList)
 		{
-			argsData.Add(Serialization.FromString(nwArg.Type, nwArg.Data));
+			// Each argument is read only as a type that its parameter takes
+			Type argType = Serialization.FindType(nwArg.Type);
+			if (argsData.Count >= parameters.Length || argType == null || !parameters[argsData.Count].ParameterType.IsAssignableFrom(argType))
+			{
+				Debug.LogError(string.Format("HandleMessage: argument of type {0} not taken by method \"{1}\"", nwArg.Type, nwMessage.MethodName));
+				return;
+			}
+			argsData.Add(Serialization.FromString(argType, nwArg.Data));
 		}
 		if (mi == null)
 		{

@@ -102,14 +102,15 @@ public class GameTests
 		Enemy enemy = Play.Find<Enemy>(e => true);
 		Laser laser = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Laser"))).GetComponent<Laser>();
 		laser.TimeMS = 2000;
+		laser.TimeMSOff = 1000;
 		laser.IdPlayer = 1;
 		for (int i = 0; i < 250; i++)
 		{
 			Play.Frames(1);
-			// 2 units a second from x 2 to 6 and back; the laser is on for the first 1 s of each 4 s.
+			// 2 units a second from x 2 to 6 and back; the laser is on for the first 2 s of each 3 s.
 			float t = Time.fixedTime % 4;
 			Assert.Equal(t < 2 ? 2 + 2 * t : 10 - 2 * t, enemy.transform.position.x, 2);
-			Assert.Equal(Time.fixedTime * 1000 % 4000 <= 1000, laser.Active && laser.collider.enabled && laser.renderer.enabled);
+			Assert.Equal(Time.fixedTime * 1000 % 3000 <= 2000, laser.Active && laser.collider.enabled && laser.renderer.enabled);
 		}
 	}
 

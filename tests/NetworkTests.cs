@@ -78,5 +78,11 @@ public class NetworkTests
 		NetworkManager manager = new GameObject().AddComponent<NetworkManager>();
 		manager.HandleMessage(new NetworkMessage { MethodName = "NoSuchMethod", Data = Serialization.ToString(new List<NwArg>()) });
 		Assert.Contains("Error: HandleMessage: method \"NoSuchMethod\" not found on target of type NetworkManager", Play.Output);
+		// Neither a method without [RPC] nor an argument of a type its parameter doesn't take is called
+		manager.HandleMessage(new NetworkMessage { MethodName = "OnPlayerConnected", Data = Serialization.ToString(new List<NwArg>()) });
+		Assert.Contains("Error: HandleMessage: method \"OnPlayerConnected\" not found on target of type NetworkManager", Play.Output);
+		List<NwArg> args = new List<NwArg> { new NwArg { Type = "String", Data = Serialization.ToString("level1") } };
+		manager.HandleMessage(new NetworkMessage { MethodName = "ReceiveCommand", Data = Serialization.ToString(args) });
+		Assert.Contains("Error: HandleMessage: argument of type String not taken by method \"ReceiveCommand\"", Play.Output);
 	}
 }

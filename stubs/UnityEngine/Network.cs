@@ -28,7 +28,7 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Method)]
-	public class RPCAttribute : Attribute
+	public class RPC : Attribute
 	{
 	}
 
@@ -198,7 +198,7 @@ namespace UnityEngine
 					foreach (Component target in component.gameObject.components.ToArray())
 					{
 						System.Reflection.MethodInfo rpc = Engine.Find(target.GetType(), method);
-						if (rpc != null && rpc.IsDefined(typeof(RPCAttribute), true))
+						if (rpc != null && rpc.IsDefined(typeof(RPC), true))
 						{
 							Engine.Call(target, method, args);
 						}
