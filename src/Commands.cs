@@ -15,7 +15,8 @@ public class UpdateInputCommand : Command
 	
 	public override void Execute(bool server)
 	{
-		Main.Instance().GameMgr.Players[PlayerId].PlayerInput = Input;
+		if (Main.Instance().GameMgr.Players.ContainsKey(PlayerId))
+			Main.Instance().GameMgr.Players[PlayerId].PlayerInput = Input;
 	}
 }
 

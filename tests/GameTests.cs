@@ -68,6 +68,8 @@ public class GameTests
 		string output = Play.Output;
 		Assert.True(output.IndexOf("Play Goal") < output.IndexOf("Stop Music"));
 		Assert.True(output.IndexOf("Play Victory") < output.IndexOf("WinLevel: Congratulations"));
+		// A client's input that reaches the server after the level's end is dropped
+		NetworkManager.Instance.ReceiveCommand(new UpdateInputCommand { PlayerId = Main.Instance().IdPlayer, Input = new PlayerInput() });
 		Play.Frames(300, "");
 		Assert.DoesNotContain("(in ", Play.Output);
 		Assert.NotNull(Play.Find<PlayerGoal>(g => g.transform.position.x == 12));
