@@ -95,7 +95,7 @@ public class EditorManager : MonoBehaviour {
 
 
 			GameObject tile;
-			if(type == "wall")
+			if(type == Const.kXmlTagWall)
 			{
 				foreach(EditorTile item in _tiles)
 				{

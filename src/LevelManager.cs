@@ -111,7 +111,7 @@ public class LevelManager
 
 		switch(type) 
 		{
-			case "wall" :
+			case Const.kXmlTagWall :
 				meshRenderer.material = _wallMat;
 				if (UnityEngine.Random.Range(0,7) == 0)
 				{

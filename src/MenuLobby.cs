@@ -61,10 +61,10 @@ public class MenuLobby : MenuModel
 		GameObject playerGO = Resources.Load ("Prefabs/Menus/Player") as GameObject;
 		
 		// 4 players
-		float padding 	= worldScreenWidth / 4f;
+		float padding 	= worldScreenWidth / Const.nbPlayerMax;
 		Vector3 startPos 	= new Vector3(hud.transform.position.x - worldScreenWidth / 2f + padding / 2, hud.transform.position.y, hud.transform.position.z);
 		
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < Const.nbPlayerMax; i++)
 		{
 			GameObject player = (GameObject)GameObject.Instantiate(playerGO) as GameObject;
 			player.transform.position = new Vector3(startPos.x + i * padding, startPos.y, startPos.z);
