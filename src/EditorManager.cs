@@ -94,7 +94,6 @@ public class EditorManager : MonoBehaviour {
 
 
 
-			GameObject tile;
 			if(type == Const.kXmlTagWall)
 			{
 				foreach(EditorTile item in _tiles)

@@ -227,9 +227,7 @@ public partial class JSONInStream {
             // Each element gets its own node and stream, so the callback reads it by index 0 or by
             // tag without moving this stream's cursor. Indexes count from 0: a three-element array
             // calls back with 0, 1 and 2.
-            JSONNode temp = new JSONNode(element);
-            JSONInStream helper = new JSONInStream(temp);
-            callback(count++, helper);
+            callback(count++, new JSONInStream(new JSONNode(element)));
         }
         return this;
     }
@@ -240,9 +238,7 @@ public partial class JSONInStream {
         JSONListFieldValue list = (JSONListFieldValue)node.GetField(idx);
         int count = 0;
         foreach (IJSONFieldValue element in list.value) {
-            JSONNode temp = new JSONNode(element);
-            JSONInStream helper = new JSONInStream(temp);
-            callback(count++, helper);
+            callback(count++, new JSONInStream(new JSONNode(element)));
         }
         return this;
     }

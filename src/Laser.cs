@@ -46,7 +46,7 @@ public class Laser : LevelElement {
 		if(TimeMS == 0 || Application.loadedLevelName == "LevelEditor")
 			return;
 
-		float time = ( (Main.Instance().GameMgr.GlobalTime *1000  + PhaseMS) ) % (TimeMS + TimeMSOff);
+		float time = (Main.Instance().GameMgr.GlobalTime * 1000 + PhaseMS) % (TimeMS + TimeMSOff);
 		if(time > TimeMS)
 		{
 			collider.enabled = false;
@@ -95,7 +95,6 @@ public class Laser : LevelElement {
 		else
 		TimeMSOff = time;
 
-		transform.localScale = pos;
 		transform.localScale = new Vector3(pos.x,pos.z,pos.y);
 	}
 

@@ -66,7 +66,7 @@ public class MenuLobby : MenuModel
 		
 		for (int i = 0; i < Const.nbPlayerMax; i++)
 		{
-			GameObject player = (GameObject)GameObject.Instantiate(playerGO) as GameObject;
+			GameObject player = (GameObject)GameObject.Instantiate(playerGO);
 			player.transform.position = new Vector3(startPos.x + i * padding, startPos.y, startPos.z);
 			
 			player.renderer.material.color = Color.grey;

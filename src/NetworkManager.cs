@@ -38,7 +38,7 @@ public class NetworkManager : MonoBehaviour
 		if (!Const.ForceServer && Const.UseNetwork)
 		{
 			ConnectionState = ConnectionState.None;
-			bool connectSuccess = ConnectToLocalServer();
+			ConnectToLocalServer();
 		}
 		else
 		{
@@ -70,8 +70,7 @@ public class NetworkManager : MonoBehaviour
 
 
 	private string GetIP() {
-		string strHostName = string.Empty;
-		strHostName = System.Net.Dns.GetHostName();
+		string strHostName = System.Net.Dns.GetHostName();
 		
 		System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry (strHostName);
 		
