@@ -83,19 +83,19 @@ public class Laser : LevelElement {
 	{
 		float time = -1f;
 
-		Vector3 pos;
+		Vector3 scale;
 
 		stream.Content ("Frequence" , out TimeMS);
 		stream.ContentOptional("LaserOff" , ref time);
 		stream.Content ("Delay" , out PhaseMS);
-		stream.Content ("Scale", out pos);
+		stream.Content ("Scale", out scale);
 
 		if(time == -1f)
 			TimeMSOff = TimeMS;
 		else
 		TimeMSOff = time;
 
-		transform.localScale = new Vector3(pos.x,pos.z,pos.y);
+		transform.localScale = new Vector3(scale.x,scale.z,scale.y);
 	}
 
 	private void OnTriggerEnter(Collider other)
